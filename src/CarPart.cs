@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Condition starts at 100 and is mirrored into the linked PartCar if one is set.
+/// </summary>
+[Serializable]
+public class CarPart
+{
+    public PartCarDamageEnum NamePart;
+    public PartCar PartCarSystem;
+    private float _conditionPart=100;
+    
+
+    public float ConditionPart
+    {
+        get { return _conditionPart; }
+    }
+
+    public void ChangeConditonPartCar(float count)
+    {
+        _conditionPart += count;
+        UpdateCondition();
+    }
+
+    public void SetConditonPartCar(float conditon)
+    {
+        _conditionPart = conditon;
+        UpdateCondition();
+    }
+
+    public void UpdateCondition()
+    {
+        if (PartCarSystem)
+        {
+            PartCarSystem.SetCondition(ConditionPart);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "QuestGiver", menuName = "Data/QuestGiver")]
+public class QuestGiver : ScriptableObject
+{
+    public List<QuestGiverInformation> QuestGiverInformationsList;
+}
+
+[System.Serializable]
+public class QuestGiverInformation
+{
+    public QuestGiverTypeEnum QuestGiverType;
+    public Sprite QuestGiverSprite;
+    public string QuestGiverName;
+}

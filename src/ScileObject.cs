@@ -1,0 +1,56 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Jitters the object's x and y by ±0.03 around its starting scale, then pauses and repeats.
+/// </summary>
+public class ScileObject : MonoBehaviour
+{
+
+    [SerializeField] private float minRazbros = 1;
+    [SerializeField] private float maxRazbros = 1.03f;
+    [SerializeField] private float timeSceles = 1;
+    [SerializeField] private float timeFixSceles = 0.5f;
+    [SerializeField] private float timePauseScale = 2;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // The range is taken from the scale at start, so a scale other than 1 sets the centre of
+        // the jitter.
+        minRazbros = transform.localScale.x - 0.03f;
+        maxRazbros = transform.localScale.x + 0.03f;
+        StartCoroutine(Scile());
+    }
+
+    IEnumerator Scile()
+    {
+        float timer = 0;
+        while (timer < timeSceles)
+        {
+            var scile = transform.localScale;
+            scile.x = minRazbros;
+            scile.y = minRazbros;
+            transform.localScale = scile;
+            yield return new WaitForSecondsRealtime(timeFixSceles);
+            scile.x = maxRazbros;
+            scile.y = maxRazbros;
+            transform.localScale = scile;
+            yield return new WaitForSecondsRealtime(timeFixSceles);
+            // The timer adds only one frame's deltaTime per cycle, while each cycle actually waits
+            // twice timeFixSceles of real time, so the jitter lasts many more cycles than
+            // timeSceles suggests.
+            timer += Time.deltaTime;
+        }
+
+        // The final reset goes to exactly 1 on every axis, not back to the starting scale.
+        transform.localScale = Vector3.one;
+        yield return new WaitForSeconds(timePauseScale);
+        StartCoroutine(Scile());
+    }
+
+    private void OnEnable()
+    {
+        StopAllCoroutines();
+    }
+}
