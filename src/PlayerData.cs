@@ -252,7 +252,7 @@ public class PlayerData : MonoBehaviour
     {
         foreach (UpgradesInformation typeUpgradeInfo in SettingUpgrades.SettingUpgrades)
         {
-            if(typeUpgradeInfo.TypeUpgrade == TypeUpgradeEnum.Speed)
+            if(typeUpgradeInfo.TypeUpgrade == TypeUpgradeEnum.Engine)
             {
                 foreach (UpgradeCarTypeInformation defaultCarInfo in typeUpgradeInfo.UpgradesCarTypeInformationList)
                 {
