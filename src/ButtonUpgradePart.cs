@@ -1,5 +1,5 @@
 using System.Linq;
-using VALRABEX.Localization;
+using GM.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using VALRABEX.Localization;
+using GM.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

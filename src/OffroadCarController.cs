@@ -1,4 +1,3 @@
-using CarFactor;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VALRABEX.Localization;
+using GM.Localization;
 
 public class SelectLevelButton : MonoBehaviour
 {

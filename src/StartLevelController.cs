@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using VALRABEX.Localization;
+using GM.Localization;
 
 /// <summary>
 /// Builds the mission list and scrolls it toward the next unfinished mission.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GM.Localization;
+using GM.Vehicle.Offroad;
 
 
 /// <summary>
