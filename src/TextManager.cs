@@ -16,12 +16,14 @@ public class TextManager : MonoBehaviour
     private void Start()
     {
         currentCar = GameManager.Instance.PlayerCar.GetComponent<RCC_CarControllerV3>();
+        // Start runs while the first page is shown, so the engine stops for it here.
+        OnEnable();
     }
 
     private void OnEnable()
     {
-        // currentCar is set in Start, so the first enable runs before it and leaves the engine
-        // alone.
+        // currentCar is set in Start, so the first enable runs before it and Start stops the
+        // engine instead.
         if (currentCar != null)
         {
             currentCar.KillEngine();

@@ -41,7 +41,15 @@ namespace UnityEngine
                 Behaviour behaviour = component as Behaviour;
                 if (handler != null && (behaviour == null || behaviour.isActiveAndEnabled))
                 {
-                    send(handler);
+                    // As Unity's event system: a script's exception is logged and the game goes on.
+                    try
+                    {
+                        send(handler);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
             }
         }
