@@ -106,7 +106,7 @@ public class PlayerData : MonoBehaviour
     public void ClearData()
     {
         PlayerPrefs.DeleteAll();
-        CarInformation.Clear();
+        LoadDefaultDamageInformation();
         MissionsConfig.FinishedMission = isOpenLevel ? 43 : 0;
         File.Delete(_dataPathInfoCar);
     }
