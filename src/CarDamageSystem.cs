@@ -95,6 +95,9 @@ public class CarDamageSystem : MonoBehaviour
          if (carPart.NamePart == part)
          {
             carPart.ChangeConditonPartCar(-countDamage);
+            // Written back at once, so the save a breakage makes holds this hit.
+            PlayerData.CarInformation.FindDamageInformationCar(PlayerData.CarInformation.CurrentCar.CarType)
+               .PartInformationCarList.Find(info => info.NamePart == part).ConditonalPart = carPart.ConditionPart;
             if (DamagePartAction != null)
             {
                DamagePartAction.Invoke(carPart.NamePart,carPart.ConditionPart,true);

@@ -101,9 +101,6 @@ public class TaskController : MonoBehaviour
         {
             _timerBehaviour.TimerStop();
         }
-        // Throws if nothing subscribed; GameManager subscribes in Start.
-        MissionCompleted();
-
         FiishPrefab.transform.position = Vector3.zero;
 
         if (!DailyRewardScript.instance.showAtStart && isDailyRewardFlag)
@@ -125,6 +122,9 @@ public class TaskController : MonoBehaviour
         GameManager.Instance.CommonGui.SetActive(false);
         // Reward is added here only; AddGold is a separate path.
         PlayerData.Instance.Gold += reward;
+        // Raised once the reward and the next mission are set, so the win save holds them. Throws
+        // if nothing subscribed; GameManager subscribes in Start.
+        MissionCompleted();
 
         WinScreen.Show(reward);
     }
