@@ -16,11 +16,6 @@ namespace UnityEngine
             EngineHost.Log(Text(message));
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             EngineHost.Log("Warning: " + Text(message));

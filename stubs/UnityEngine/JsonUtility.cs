@@ -136,7 +136,7 @@ namespace UnityEngine
             return path ?? string.Empty;
         }
 
-        internal static string Number(object value)
+        private static string Number(object value)
         {
             if (value is float f)
             {
@@ -149,7 +149,7 @@ namespace UnityEngine
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
-        internal static string Quote(string text)
+        private static string Quote(string text)
         {
             var quoted = new StringBuilder("\"");
             foreach (char c in text)
