@@ -182,6 +182,8 @@ public static class Commands
     static void Show(GameObject go, string indent)
     {
         var line = indent + go.name + (go.activeSelf ? "" : " (inactive)");
+        var renderer = go.GetComponent<Renderer>();
+        if (renderer != null && !renderer.enabled) line += " (hidden)";
         var text = go.GetComponent<Text>();
         if (text != null) line += " \"" + text.text + "\"";
         var button = go.GetComponent<Button>();

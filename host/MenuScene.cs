@@ -147,22 +147,19 @@ static class MenuScene
         var upgrade = Build.Add<UpgradeController>(go);
         upgrade.menu = menu;
         upgrade.upgradeSound = menu.SoundManager.transform.Find("Upgrade").GetComponent<AudioSource>();
-        Build.Set(upgrade, "moneyText", Build.Text("Money", go));
         Build.Set(upgrade, "_useUpdateColor", Color.green);
-        var stats = Build.Go("Stats", go);
-        foreach (var slot in new[] { "Engine", "Suspension", "Buses", "Racks" })
-        {
-            var row = Build.Go(slot, stats);
-            Build.Set(upgrade, slot + "NameText", Build.Text("Name", row));
-            Build.Set(upgrade, slot + "InformationText", Build.Text("Value", row));
-            Build.Set(upgrade, "_" + char.ToLower(slot[0]) + slot.Substring(1) + "StatImage", Build.Image("Fill", row));
-        }
-        Build.Set(upgrade, "Repair", Build.Button("Repair", go, "Repair", upgrade.RepairCar));
-        Build.Set(upgrade, "CostRepair", Build.Text("RepairCost", go));
+        // The cost shows under the Repair button and hides with it.
+        var repair = Build.Button("Repair", go, "Repair", upgrade.RepairCar);
+        Build.Set(upgrade, "Repair", repair);
+        Build.Set(upgrade, "CostRepair", Build.Text("Cost", repair.gameObject));
 
+        // UpgradeController and UpgradeCarMenu write their money, names, values and fill bars to the
+        // same objects, so neither leaves a stale readout.
         var slots = Build.Go("Slots", go);
         var slotMenu = Build.Add<UpgradeCarMenu>(slots);
-        Build.Set(slotMenu, "_moneyText", Build.Text("Money", slots));
+        var money = Build.Text("Money", slots);
+        Build.Set(upgrade, "moneyText", money);
+        Build.Set(slotMenu, "_moneyText", money);
         Build.Set(slotMenu, "_upgradeSound", upgrade.upgradeSound);
         Build.Set(slotMenu, "_useUpdateColor", Color.green);
         var types = new[] { TypeUpgradeEnum.Engine, TypeUpgradeEnum.Suspension, TypeUpgradeEnum.Buses, TypeUpgradeEnum.Racks };
@@ -173,9 +170,15 @@ static class MenuScene
             var select = Build.Add<ButtonSelectUpgrade>(button.gameObject);
             Build.Set(select, "_typeUpgrade", type);
             Build.Set(select, "_selectUpgradeButton", button);
-            Build.Set(slotMenu, slot + "NameText", Build.Text("Name", button.gameObject));
-            Build.Set(slotMenu, slot + "InformationText", Build.Text("Value", button.gameObject));
-            Build.Set(slotMenu, "_" + char.ToLower(slot[0]) + slot.Substring(1) + "StatImage", Build.Image("Fill", button.gameObject));
+            var name = Build.Text("Name", button.gameObject);
+            var value = Build.Text("Value", button.gameObject);
+            var fill = Build.Image("Fill", button.gameObject);
+            foreach (Component script in new Component[] { upgrade, slotMenu })
+            {
+                Build.Set(script, slot + "NameText", name);
+                Build.Set(script, slot + "InformationText", value);
+                Build.Set(script, "_" + char.ToLower(slot[0]) + slot.Substring(1) + "StatImage", fill);
+            }
         }
 
         var parts = Build.Go("Parts", go, false);

@@ -23,7 +23,11 @@ public class SkipLevelButton : MonoBehaviour
     {
         // Raises FinishedMission to at least MissionLevel + 1 and never lowers it.
         PlayerData.MissionsConfig.FinishedMission = PlayerData.MissionLevel >= PlayerData.MissionsConfig.FinishedMission ? PlayerData.MissionLevel + 1 : PlayerData.MissionsConfig.FinishedMission;
-        PlayerData.MissionLevel ++;
+        // On the last mission MissionLevel stays put, so the skip replays it.
+        if (PlayerData.MissionsConfig.MissionsList.Exists(mission => mission.Id == PlayerData.MissionLevel + 1))
+        {
+            PlayerData.MissionLevel ++;
+        }
         GameManager.Instance.NextLevel();
     }
 

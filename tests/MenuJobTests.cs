@@ -1,4 +1,4 @@
-// One test per menu job of JOBS.md (profile, mission list, cars, garage, upgrades, repair, start,
+// One test per job in the menu (profile, mission list, cars, garage, upgrades, repair, start,
 // languages, store links, daily reward, cross-promo), played through the host's typed commands.
 using System;
 using System.Globalization;
@@ -178,7 +178,7 @@ public class MenuJobTests
         parts[0].ConditonalPart = 80f;
         parts[2].ConditonalPart = 70f;
         World.Run("click \"" + Missions + "[0]/Start\"", "click \"" + Cars + "[0]/Garage\"");
-        Assert.Equal("500", Job.Text("Canvas/Upgrade/RepairCost"));
+        Assert.Equal("500", Job.Text("Canvas/Upgrade/Repair/Cost"));
         Assert.True(World.Find("Canvas/Upgrade/Repair").activeSelf);
         World.Run("click Canvas/Upgrade/Repair");
         Assert.Equal(80f, parts[0].ConditonalPart);

@@ -106,6 +106,10 @@ namespace UnityEngine
             Runtime.UseMainThreadContext();
             Collider colliderA = a.GetComponentInChildren<Collider>();
             Collider colliderB = b.GetComponentInChildren<Collider>();
+            if (!Touchable(a, colliderA) || !Touchable(b, colliderB))
+            {
+                return;
+            }
             Runtime.SendToObject(a, "OnTrigger" + kind, colliderB);
             Runtime.SendToObject(b, "OnTrigger" + kind, colliderA);
         }
@@ -115,7 +119,22 @@ namespace UnityEngine
         public static void SendCollision(GameObject target, Vector3 point)
         {
             Runtime.UseMainThreadContext();
-            Runtime.SendToObject(target, "OnCollisionEnter", new Collision(target, point));
+            if (Touchable(target, target.GetComponentInChildren<Collider>()))
+            {
+                Runtime.SendToObject(target, "OnCollisionEnter", new Collision(target, point));
+            }
+        }
+
+        // As in Unity, an object inactive in the hierarchy (its collider is not found then) or with
+        // its collider disabled gets no trigger or collision message.
+        private static bool Touchable(GameObject go, Collider collider)
+        {
+            if (collider != null && collider.enabled)
+            {
+                return true;
+            }
+            Log("no message: " + go.name + " is inactive or its collider is off");
+            return false;
         }
 
         public static void SendFocus(bool focus)
