@@ -1,4 +1,4 @@
-// One test per level job of JOBS.md (level start, driving, off-road, damage, winch, win, lose,
+// One test per job in a level (level start, driving, off-road, damage, winch, win, lose,
 // pause, skip), played in the host's maps through its typed commands.
 using System.Linq;
 using UnityEngine;
@@ -112,6 +112,7 @@ public class LevelJobTests
         World.Run("click Canvas/CarGui/LowOn", "exit Zones/Mud Car1(Clone)", "frames 2");
         Assert.False(offroad.inDirt);
         Assert.Equal(offroad.originalMaxSpeed, rcc.maxspeed);
+        Assert.Equal(5, rcc.totalGears);
         Assert.False(car.transform.Find("DirtParticles/Left").gameObject.activeSelf);
         Job.NoErrors();
     }

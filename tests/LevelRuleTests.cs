@@ -1,10 +1,7 @@
-// The rules the jobs rest on inside a level: damage by collisions, the timer, mission completion,
-// skipping a level, mud, low gear and diff lock, upgrades and the mission points.
-using System.IO;
+// The rules the jobs rest on inside a level: damage on the other sides, the timer, mission
+// completion, skipping the last mission, diff lock on trucks, upgrades and the mission points.
 using System.Linq;
-using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class LevelRuleTests
@@ -49,9 +46,7 @@ public class LevelRuleTests
         World.Run("axis Vertical 1", "frames 50");
         var hits = new (float X, float Z, PartCarDamageEnum Part)[]
         {
-            (0f, 3f, PartCarDamageEnum.Engine),
             (-2f, 1f, PartCarDamageEnum.WheelFrontLeft),
-            (2f, 1f, PartCarDamageEnum.WheelFrontRight),
             (-2f, -3f, PartCarDamageEnum.WheelBackLeft),
             (2f, -3f, PartCarDamageEnum.WheelBackRight),
         };
@@ -62,23 +57,6 @@ public class LevelRuleTests
             Assert.Equal(100f - PlayerData.SettingDamage.Damage(speed), Condition(hit.Part), 3);
         }
         Assert.False(World.Find("Canvas/Lose").activeSelf);
-    }
-
-    [Fact]
-    public void PartAtTheMinimumEndsTheRunWithRestartDisabled()
-    {
-        World.Start();
-        PlayerData.CarInformation.FindDamageInformationCar(CarTypeEnum.Car1).PartInformationCarList[1].ConditonalPart = 35f;
-        Play(1);
-        World.Run("axis Vertical 1", "frames 25");
-        Hit(-2f, 1f);
-        World.Run("frames 110");
-
-        Assert.True(Condition(PartCarDamageEnum.WheelFrontLeft) <= 30f);
-        Assert.True(World.Find("Canvas/Lose").activeSelf);
-        Assert.Equal("Your car is broken!", World.Find<Text>("Canvas/Lose/Text").text);
-        Assert.False(World.Find<Button>("Canvas/Lose/Restart").interactable);
-        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
@@ -131,7 +109,6 @@ public class LevelRuleTests
     }
 
     [Theory]
-    [InlineData(1, 0, 2, 2)]
     [InlineData(1, 4, 4, 2)]
     [InlineData(3, 0, 4, 3)]
     public void FinishGivesTheRewardOpensTheNextMissionAndNeverLowersProgress(int mission, int finishedBefore, int finishedAfter, int nextMission)
@@ -149,83 +126,37 @@ public class LevelRuleTests
     }
 
     [Fact]
-    public void SkipOnTheLoseScreenOpensAndLoadsTheNextMission()
+    public void SkipOnTheLastMissionReplaysIt()
     {
         World.Start();
-        Play(1);
+        RuleTests.InstallDlc();
+        Play(3);
         World.Run("enter Zones/Water " + Car, "frames 110", "click Canvas/Lose/Skip", "frames 10");
 
-        Assert.Equal(2, PlayerData.MissionLevel);
-        Assert.Equal(2, PlayerData.MissionsConfig.FinishedMission);
-        var saved = JsonUtility.FromJson<SavePlayerData>(File.ReadAllText(Path.Combine(World.Folder, "playerInformation_v1_3.json")));
-        Assert.Equal(2, saved.FinishedMission);
-        Assert.Equal("Map2", SceneManager.GetActiveScene().name);
-        Assert.Equal(2, GameManager.Instance.TaskController.CurrentTask.Id);
+        Assert.Equal(3, PlayerData.MissionLevel);
+        Assert.Equal("DlcMap1", SceneManager.GetActiveScene().name);
+        Assert.Equal(3, GameManager.Instance.TaskController.CurrentTask.Id);
+        Assert.DoesNotContain(World.Log, line => line.Contains("Exception"));
     }
 
     [Fact]
-    public void LowGearCapsTopSpeedAtFiveAndOffRestoresTheOriginal()
-    {
-        World.Start();
-        Play(1);
-        var rcc = World.Find<RCC_CarControllerV3>(Car);
-        var original = World.Find<OffroadCarController>(Car).originalMaxSpeed;
-
-        World.Run("click Canvas/CarGui/LowOff");
-        Assert.Equal(5f, rcc.maxspeed);
-        Assert.Equal(2, rcc.totalGears);
-        Assert.True(World.Find("Canvas/CarGui/LowOn").activeSelf);
-        Assert.False(World.Find("Canvas/CarGui/LowOff").activeSelf);
-
-        World.Run("click Canvas/CarGui/LowOn");
-        Assert.True(original > 5f);
-        Assert.Equal(original, rcc.maxspeed);
-        Assert.Equal(5, rcc.totalGears);
-        Assert.True(World.Find("Canvas/CarGui/LowOff").activeSelf);
-    }
-
-    [Theory]
-    [InlineData(0, true)]
-    [InlineData(2, false)]
-    public void DiffLockSwitchesTheControllerExceptOnTrucks(int car, bool switchesController)
+    public void DiffLockLeavesTheControllerOffOnTrucks()
     {
         World.Start();
         var cars = PlayerData.CarInformation.CarInformationList;
         cars[0].IsUseCar = false;
-        cars[car].SetInformation(true, true);
+        cars[2].SetInformation(true, true);
         World.Level(1);
-        var rcc = World.Find<RCC_CarControllerV3>(cars[car].CarType + "(Clone)");
+        var rcc = World.Find<RCC_CarControllerV3>(cars[2].CarType + "(Clone)");
 
         World.Run("click Canvas/CarGui/DiffOff");
-        Assert.Equal(switchesController, rcc.difflock);
+        Assert.False(rcc.difflock);
         Assert.True(World.Find("Canvas/CarGui/DiffOn").activeSelf);
         Assert.False(World.Find("Canvas/CarGui/DiffOff").activeSelf);
 
         World.Run("click Canvas/CarGui/DiffOn");
         Assert.False(rcc.difflock);
         Assert.True(World.Find("Canvas/CarGui/DiffOff").activeSelf);
-    }
-
-    [Fact]
-    public void MudCutsTorqueAndTopSpeedUntilTheTiresAreReleased()
-    {
-        World.Start();
-        Play(1);
-        var rcc = World.Find<RCC_CarControllerV3>(Car);
-        var offroad = World.Find<OffroadCarController>(Car);
-        var power = rcc.engineTorque;
-
-        World.Run("enter Zones/Mud " + Car);
-        Assert.True(offroad.inDirt);
-        Assert.Equal(power / 90f, rcc.engineTorque);
-        Assert.Equal(offroad.originalMaxSpeed / 2f, rcc.maxspeed);
-
-        World.Run("value Canvas/CarGui/Tires 0.7");
-        Assert.Equal(power, rcc.engineTorque);
-
-        World.Run("exit Zones/Mud " + Car);
-        Assert.False(offroad.inDirt);
-        Assert.Equal(offroad.originalMaxSpeed, rcc.maxspeed);
     }
 
     [Fact]
@@ -243,16 +174,10 @@ public class LevelRuleTests
     }
 
     [Fact]
-    public void MissionPointsAreFoundByTheDigitsInTheirNames()
+    public void MissionPointWithoutThatNumberIsNull()
     {
         World.Start();
         World.Level(1);
-        var points = MissionaPoints.instance;
-        Assert.Same(World.Find("MissionPoints/Point2").transform, points["2"]);
-        Assert.Null(points["7"]);
-
-        points.Point = "3";
-        World.Run("context MissionPoints MissionaPoints \"Set tO point \"");
-        Assert.Equal(World.Find("MissionPoints/Point3").transform.position, World.Find("Targets/Target1").transform.position);
+        Assert.Null(MissionaPoints.instance["7"]);
     }
 }

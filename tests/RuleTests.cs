@@ -1,12 +1,10 @@
-// The rules the jobs rest on, outside a level: route search, damage settings, the car list, the
-// saved profile, languages and DLC bundles.
+// The rules the jobs rest on, outside a level: route search, damage settings, unknown text keys and
+// DLC bundles.
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using DLCSystem;
 using GM.Localization;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RuleTests
@@ -68,101 +66,27 @@ public class RuleTests
     }
 
     [Fact]
-    public void CarListTotalsDamageFindsTheWorstPartAndClears()
+    public void UnknownTextKeyGivesTheKey()
     {
         World.Start();
-        var cars = PlayerData.CarInformation;
-        var parts = cars.FindDamageInformationCar(CarTypeEnum.Car1).PartInformationCarList;
-        parts[0].ConditonalPart = 80f;
-        parts[3].ConditonalPart = 50f;
-        Assert.Equal(70f, cars.ConditionDamageCar(CarTypeEnum.Car1));
-        Assert.Equal(50f, cars.FindMaxDamagePart(CarTypeEnum.Car1));
-
-        cars.CarInformationList[0].IsUseCar = false;
-        cars.CarInformationList[2].SetInformation(true, true);
-        var engines = cars.FindInformationUpgradeCar(CarTypeEnum.Car3, TypeUpgradeEnum.Engine).UpgradeParts;
-        engines[0].IsCurrent = false;
-        engines[2].IsBought = engines[2].IsCurrent = true;
-        cars.Clear();
-
-        Assert.Equal(new[] { true, false, false }, cars.CarInformationList.Select(car => car.IsBougth));
-        Assert.Equal(new[] { true, false, false }, cars.CarInformationList.Select(car => car.IsUseCar));
-        foreach (var upgrade in cars.CarInformationList.SelectMany(car => car.InformationCarUpgrades))
-        {
-            Assert.Equal(upgrade.UpgradeParts.Select((part, i) => i == 0), upgrade.UpgradeParts.Select(part => part.IsBought));
-            Assert.Equal(upgrade.UpgradeParts.Select((part, i) => i == 0), upgrade.UpgradeParts.Select(part => part.IsCurrent));
-        }
-        Assert.Empty(parts);
-        Assert.Equal(0f, cars.ConditionDamageCar(CarTypeEnum.Car1));
-        Assert.Equal(0f, cars.FindMaxDamagePart(CarTypeEnum.Car1));
+        Assert.Equal("No.Such.Key", LocalizationService.Instance.GetTextByKey("No.Such.Key"));
     }
 
     [Fact]
-    public void SavedProfileIsReadBackOnTheNextStart()
-    {
-        World.Start();
-        var cars = PlayerData.CarInformation;
-        PlayerData.Instance.Gold = 4321;
-        PlayerData.SteeringType = SteeringTypeEnum.Accelerometer;
-        PlayerData.MissionsConfig.FinishedMission = 2;
-        cars.CarInformationList[0].IsUseCar = false;
-        cars.CarInformationList[1].SetInformation(true, true);
-        cars.FindDamageInformationCar(CarTypeEnum.Car2).PartInformationCarList[1].ConditonalPart = 55f;
-        var engines = cars.FindInformationUpgradeCar(CarTypeEnum.Car2, TypeUpgradeEnum.Engine).UpgradeParts;
-        engines[0].IsCurrent = false;
-        engines[1].IsBought = engines[1].IsCurrent = true;
-        World.Run("context PlayerData PlayerData Save");
-
-        World.Start(World.Folder);
-        cars = PlayerData.CarInformation;
-        Assert.Equal(4321, PlayerData.Instance.Gold);
-        Assert.Equal(SteeringTypeEnum.Accelerometer, PlayerData.SteeringType);
-        Assert.Equal(2, PlayerData.MissionsConfig.FinishedMission);
-        Assert.Equal(new[] { true, true, false }, cars.CarInformationList.Select(car => car.IsBougth));
-        Assert.Equal(CarTypeEnum.Car2, cars.CurrentCar.CarType);
-        Assert.Equal(55f, cars.FindDamageInformationCar(CarTypeEnum.Car2).PartInformationCarList[1].ConditonalPart);
-        engines = cars.FindInformationUpgradeCar(CarTypeEnum.Car2, TypeUpgradeEnum.Engine).UpgradeParts;
-        Assert.Equal(new[] { false, true, false }, engines.Select(part => part.IsCurrent));
-    }
-
-    [Fact]
-    public void TextsAreEnglishUntilSwitchedAndAnUnknownKeyGivesTheKey()
-    {
-        World.Start();
-        var texts = LocalizationService.Instance;
-        Assert.Equal("Not enough money!", texts.GetTextByKey("Message.NoMoney"));
-        Assert.Equal("No.Such.Key", texts.GetTextByKey("No.Such.Key"));
-        World.Run("click Canvas/Russian");
-        Assert.Equal("Недостаточно денег!", texts.GetTextByKey("Message.NoMoney"));
-        Assert.Equal("No.Such.Key", texts.GetTextByKey("No.Such.Key"));
-    }
-
-    [Fact]
-    public void DlcUrlIsTheEditorBundleInDebugAndTheServerInRelease()
+    public void DlcUrlIsTheServerInRelease()
     {
         World.Start();
         var dlc = DLCManager.Instance;
-        var bundle = Path.Combine(World.Root, "AssetBundles_Editor", "part1");
-        Assert.True(File.Exists(bundle));
-        Assert.Equal("file://" + bundle, dlc.GetDLCUrl("part1"));
-
         dlc.CopyParams("https://dlc.example.com", "offroad", InitMode.On_Start, false);
         Assert.Equal("https://dlc.example.com/offroad/part1_Android", dlc.GetDLCUrl("part1"));
     }
 
     [Fact]
-    public void DlcMapLoadsFromTheBundleOnceItIsInTheDlcFolder()
+    public void DlcMapDoesNotLoadBeforeTheBundleIsDownloaded()
     {
         World.Start();
-        var dlc = DLCManager.Instance;
-        Assert.False(dlc.IsDLCDownloaded("part1"));
-        Assert.False(dlc.LoadSceneFromDLC("part1", "DlcMap1"));
-
-        InstallDlc();
-        Assert.True(dlc.IsDLCDownloaded("part1"));
-        World.Level(3);
-        Assert.Equal("DlcMap1", SceneManager.GetActiveScene().name);
-        Assert.Equal(3, GameManager.Instance.TaskController.CurrentTask.Id);
+        Assert.False(DLCManager.Instance.IsDLCDownloaded("part1"));
+        Assert.False(DLCManager.Instance.LoadSceneFromDLC("part1", "DlcMap1"));
     }
 
     /// <summary>

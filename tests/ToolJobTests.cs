@@ -1,4 +1,4 @@
-// One test per remaining job of JOBS.md: the tutorial, DLC maps, the small effects and the
+// One test per remaining job: the tutorial, DLC maps, the small effects and the
 // editor's context menus, played through the host's typed commands.
 using System.IO;
 using System.Linq;
