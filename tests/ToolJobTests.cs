@@ -64,6 +64,16 @@ public class ToolJobTests
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         World.Run("click Canvas/Garage/Back", "click Canvas/Missions/DlcButton");
         Assert.True(Active("Canvas/Dlc/Download"));
+        // Closing the panel cancels the download: no file stays, so Download shows again.
+        World.Run("click Canvas/Dlc/Download", "click Canvas/Dlc/Close");
+        for (var i = 0; i < 500 && !World.Log.Contains("Canceled"); i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            World.Run("frames 1");
+        }
+        Assert.False(File.Exists(Path.Combine(World.Folder, "dlc", "part1")));
+        World.Run("click Canvas/Missions/DlcButton");
+        Assert.True(Active("Canvas/Dlc/Download"));
         World.Run("click Canvas/Dlc/Download");
         Assert.True(Active("Canvas/Dlc/Frame"));
         // The download runs on another thread; its callbacks come in during frames.

@@ -65,6 +65,10 @@ namespace DLCSystem
             currentDLC = DLCManager.Instance.FoundDLC(bundleName);
             uri = DLCManager.Instance.GetDLCUrl(bundleName);
             string path = DLCManager.Instance.GetDLCPath(bundleName);
+            if (string.IsNullOrEmpty(path))
+            {
+                return;
+            }
 
             this.fileName = Path.GetFileName(path);
 
@@ -101,11 +105,11 @@ namespace DLCSystem
 
             isCanceled = false;
             client = new WebClient();
-            client.DownloadFileAsync(new System.Uri(uri), savePath + "/" + fileName);
             downloading = true;
 
             client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
             client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompleted);
+            client.DownloadFileAsync(new System.Uri(uri), savePath + "/" + fileName);
         }
 
         private void Update()
@@ -120,7 +124,7 @@ namespace DLCSystem
                 {
                     progressText.text = progress.ToString() + "% ";
                 }
-                if (showBytes)
+                if (showBytes && bytesText != null)
                 {
                     bytesText.text = "Recieved : " + bytes + " kb";
                 }
@@ -195,7 +199,7 @@ namespace DLCSystem
                     progressText.text = percent.ToString() + "% ";
                 }
 
-                if (this.showBytes)
+                if (this.showBytes && bytesText != null)
                 {
                     bytesText.text = "Unpacking...";
                 }
@@ -207,9 +211,11 @@ namespace DLCSystem
 
         private void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             if (isCanceled)
             {
                 Debug.Log("Canceled");
+                File.Delete(Path.Combine(this.savePath, this.fileName));
                 this.downloading = false;
                 this.finished = true;
                 return;
@@ -228,6 +234,7 @@ namespace DLCSystem
             else
             {
                 Debug.Log("Download error! Info: " + e.Error.ToString());
+                this.downloading = false;
 
                 File.Delete(Path.Combine(this.savePath, this.fileName));
 
@@ -245,7 +252,7 @@ namespace DLCSystem
 
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            progress = e.BytesReceived * 100 / e.TotalBytesToReceive;
+            progress = e.ProgressPercentage;
 
             this.bytes = (e.BytesReceived / 1000).ToString() + " / " + (e.TotalBytesToReceive / 1000).ToString();
         }
@@ -295,7 +302,7 @@ namespace DLCSystem
         {
             if (progressBar != null)
             {
-                progressBar.value = 1f;
+                progressBar.value = 100f;
             }
 
             if (progressText != null)
@@ -303,7 +310,7 @@ namespace DLCSystem
                 progressText.text = "100% ";
             }
 
-            if (showBytes)
+            if (showBytes && bytesText != null)
             {
                 bytesText.text = "Completed!";
             }
