@@ -135,6 +135,12 @@ public class GameManager : MonoBehaviour
         SetStereringType(PlayerData.SteeringType);
     }
 
+    private void OnDestroy()
+    {
+        TaskController.MissionCompleted -= ShowWinMenu;
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     /// <summary>
     /// Takes current car from savedata and places it at the start of the path
     /// </summary>
@@ -332,7 +338,10 @@ public class GameManager : MonoBehaviour
     public void Play(bool isAutoASave = true)
     {
         Time.timeScale = 1;
-        PlayerData.Instance.Save();
+        if (isAutoASave)
+        {
+            PlayerData.Instance.Save();
+        }
     }
 
     public void Restart()
@@ -357,7 +366,10 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            Loading.Instance.Back.SetActive(true);
+            if (Loading.Instance.Back != null)
+            {
+                Loading.Instance.Back.SetActive(true);
+            }
             Debug.Log("Name of Scene: " + ScenesName);
             var bandleName = PlayerData.MapsConfig.MapsList.First(map => map.Location == scenesLocationName).BandleName;
             DLCManager.Instance.LoadSceneFromDLC(bandleName, ScenesName);
@@ -437,8 +449,7 @@ public class GameManager : MonoBehaviour
         switch (steeringType)
         {
             case SteeringTypeEnum.Arrows:
-                // Arrows mode sets the steering-wheel flag; SteeringWheel mode clears both flags.
-                RCC_Settings.instance.useSteeringWheelForSteering = true;
+                RCC_Settings.instance.useSteeringWheelForSteering = false;
                 RCC_Settings.instance.useAccelerometerForSteering = false;
                 break;
             case SteeringTypeEnum.Accelerometer:
@@ -447,7 +458,7 @@ public class GameManager : MonoBehaviour
                 break;
             case SteeringTypeEnum.SteeringWheel:
                 RCC_Settings.instance.useAccelerometerForSteering = false;
-                RCC_Settings.instance.useSteeringWheelForSteering = false;
+                RCC_Settings.instance.useSteeringWheelForSteering = true;
                 break;
             default:
                 throw new ArgumentOutOfRangeException("steeringType", steeringType, null);

@@ -17,7 +17,10 @@ public class Loading : MonoBehaviour
     /// </summary>
     public static void LoadLevel(string LevelName)
     {
-        Instance.Back.SetActive(true);
+        if (Instance.Back != null)
+        {
+            Instance.Back.SetActive(true);
+        }
         Instance.StartCoroutine(Instance.cr_LoadLevel(LevelName));
     }
 
@@ -30,7 +33,10 @@ public class Loading : MonoBehaviour
         {
             // progress runs 0 to 1 while the operation is not done, so it maps straight onto a 0–1
             // slider.
-            Progress.value = ao.progress;
+            if (Progress != null)
+            {
+                Progress.value = ao.progress;
+            }
             yield return null;
         }
 

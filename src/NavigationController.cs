@@ -68,6 +68,8 @@ public class NavigationController : Singleton<NavigationController> {
 		// Any unreachable segment cancels the whole route.
 		if (currentPath == null) {
 			Debug.LogError("Navigation tracking not avaliable! Read debug logs for more info.");
+			currentPath = new List<NavPoint>();
+			EndTracking();
 			return;
 		}
 		

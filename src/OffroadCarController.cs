@@ -386,9 +386,7 @@ public class OffroadCarController : MonoBehaviour
                 if (dirtParaicles[i].enableEmission)
                 {
                     dirtParaicles[i].enableEmission = false;
-                    // The null check covers GameManager only, not its MudAudioSource, unlike the
-                    // checks in the dirt branch.
-                    if (GameManager.Instance)
+                    if (GameManager.Instance && GameManager.Instance.MudAudioSource != null)
                     {
                         GameManager.Instance.MudAudioSource.Stop();
                     }
@@ -396,7 +394,7 @@ public class OffroadCarController : MonoBehaviour
                 if (dirtParaicles[i].gameObject.activeSelf)
                 {
                     dirtParaicles[i].gameObject.SetActive(false);
-                    if (GameManager.Instance)
+                    if (GameManager.Instance && GameManager.Instance.MudAudioSource != null)
                     {
                         GameManager.Instance.MudAudioSource.Stop();
                     }

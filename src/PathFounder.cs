@@ -64,8 +64,7 @@ public class PathFounder
                 //find linked point in nav points
                 var findPoint = points[i].navLinks[j];
                 var foundIndex = System.Array.FindIndex(points, point => point == findPoint);
-                // An unresolved link leaves a null slot in links, which the sort comparer and
-                // UpdateNode would dereference.
+                // An unresolved link leaves a null slot in links, dropped before the sort.
                 if (foundIndex != -1)
                 {
                     //link founded
@@ -82,6 +81,7 @@ public class PathFounder
                                      points[i].name);
                 }
             }
+            links = System.Array.FindAll(links, link => link != null);
             // Shortest links first; the search itself does not depend on this order.
             System.Array.Sort(links, (link, graphLink) =>
             {

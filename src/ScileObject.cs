@@ -13,6 +13,7 @@ public class ScileObject : MonoBehaviour
     [SerializeField] private float timeSceles = 1;
     [SerializeField] private float timeFixSceles = 0.5f;
     [SerializeField] private float timePauseScale = 2;
+    private bool started;
     // Start is called before the first frame update
     void Start()
     {
@@ -20,6 +21,7 @@ public class ScileObject : MonoBehaviour
         // the jitter.
         minRazbros = transform.localScale.x - 0.03f;
         maxRazbros = transform.localScale.x + 0.03f;
+        started = true;
         StartCoroutine(Scile());
     }
 
@@ -37,10 +39,7 @@ public class ScileObject : MonoBehaviour
             scile.y = maxRazbros;
             transform.localScale = scile;
             yield return new WaitForSecondsRealtime(timeFixSceles);
-            // The timer adds only one frame's deltaTime per cycle, while each cycle actually waits
-            // twice timeFixSceles of real time, so the jitter lasts many more cycles than
-            // timeSceles suggests.
-            timer += Time.deltaTime;
+            timer += timeFixSceles * 2;
         }
 
         // The final reset goes to exactly 1 on every axis, not back to the starting scale.
@@ -52,5 +51,10 @@ public class ScileObject : MonoBehaviour
     private void OnEnable()
     {
         StopAllCoroutines();
+        // Reactivated after Start: the pulse starts again.
+        if (started)
+        {
+            StartCoroutine(Scile());
+        }
     }
 }

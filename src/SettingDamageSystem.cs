@@ -33,9 +33,9 @@ public class SettingDamageSystem : ScriptableObject
     }
 
     /// <summary>
-    /// Uses the slope of the last segment whose speed exceeds currentSpeed, times the speed, with
-    /// no offset. Speeds at or above the last entry give 75. For example, points (0,0) and (100,50)
-    /// at speed 40 give 0.5 × 40 = 20.
+    /// Interpolates along the first segment whose end speed exceeds currentSpeed. Speeds at or
+    /// above the last entry give 75. For example, points (0,0), (20,10) and (60,40) at speed 40
+    /// give 10 + 0.75 × 20 = 25.
     /// </summary>
     public float Damage(float currentSpeed)
     {
@@ -47,7 +47,8 @@ public class SettingDamageSystem : ScriptableObject
             {
                 // Two equal CarSpeed values divide by zero.
                 float q1 = (CountDamageList[i].Damage - CountDamageList[i-1].Damage)/(CountDamageList[i].CarSpeed - CountDamageList[i-1].CarSpeed);
-                val = q1 * currentSpeed;
+                val = CountDamageList[i-1].Damage + q1 * (currentSpeed - CountDamageList[i-1].CarSpeed);
+                break;
             }
         }
         return val;

@@ -53,12 +53,13 @@ public class StartLevelController : MonoBehaviour
         
         targetValue = (1.0f / SelectLevelButtons.Count) * targetValue;
 
+        float elapsed = 0;
         while (System.Math.Abs(scrollRect.horizontalNormalizedPosition - Mathf.Clamp(targetValue, 0f, 1f)) > 0.00001f)
         {
-            // The ease uses Time.time since startup over 5 seconds, so a screen opened after 5
-            // seconds jumps straight to the target.
+            // Eases over 5 seconds of real time from when the list opens.
+            elapsed += Time.unscaledDeltaTime;
             scrollRect.horizontalNormalizedPosition = Mathf.Clamp(
-                Mathf.SmoothStep(0, targetValue, Time.time / 5), 0f, 1f);
+                Mathf.SmoothStep(0, targetValue, elapsed / 5), 0f, 1f);
             yield return new WaitForEndOfFrame();
         }
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -16,11 +17,8 @@ public class URLButton : MonoBehaviour
 
     void SetCompanyName()
     {
-        // Substring throws when the identifier is shorter than 15 characters.
-        switch (bundle.Substring(0, 15))
+        switch (string.Join(".", bundle.Split('.').Take(2)))
         {
-            // These case labels are shorter than 15 characters, so a 15-character prefix never
-            // equals them and companyName stays unset.
             case "com.evrotro":
                 companyName = "Northwind+Apps";
                 break;

@@ -152,11 +152,11 @@ public class WinchLogic : MonoBehaviour
         _ray = new Ray(
             obj.transform.position + Vector3.forward * -2f,
             obj.transform.position + Vector3.forward * 2f - obj.transform.position);
-        // The cast result is ignored; on a miss _hit keeps its earlier value and the winch still
-        // attaches.
-        Physics.Raycast(_ray, out _hit, 500);
-
-        AttachWinch();
+        // A miss leaves nothing to attach to.
+        if (Physics.Raycast(_ray, out _hit, 500))
+        {
+            AttachWinch();
+        }
     }
 
     private void FixedUpdate()
@@ -237,6 +237,7 @@ public class WinchLogic : MonoBehaviour
         _updateDrag = false;
         _attached = false;
         _canAttach = false;
+        CancelInvoke();
     }
 
     public void CanAttach(bool attach)
@@ -248,9 +249,9 @@ public class WinchLogic : MonoBehaviour
         }
         else
         {
-            // Disabling does not cancel a pending delayed enable, so true then false within 0.3 s
-            // still ends enabled.
+            // Also cancels a pending delayed enable.
             _canAttach = false;
+            CancelInvoke();
         }
     }
 

@@ -128,14 +128,14 @@ public class LevelJobTests
         float speed = rcc.speed, maxSpeed = rcc.maxspeed;
         Job.Hit(0f, 5f);
         var engine = parts.First(part => part.NamePart == PartCarDamageEnum.Engine).ConditonalPart;
-        Assert.Equal(100f - speed, engine, 2);
+        Assert.Equal(100f - PlayerData.SettingDamage.Damage(speed), engine, 2);
         Assert.Equal(maxSpeed * (0.1f + engine / 100f), rcc.maxspeed, 2);
         Assert.Equal(engine < 50f, car.transform.Find("Engine/Explosions/Smoke").gameObject.activeSelf);
 
         speed = rcc.speed;
         Job.Hit(3f, 2f);
         var wheel = parts.First(part => part.NamePart == PartCarDamageEnum.WheelFrontRight).ConditonalPart;
-        Assert.Equal(100f - speed, wheel, 2);
+        Assert.Equal(100f - PlayerData.SettingDamage.Damage(speed), wheel, 2);
         Assert.Equal(wheel / 100f, rcc.FrontRightWheelCollider.forwardFrictionCurve.stiffness, 3);
         Assert.False(World.Find("Canvas/Lose").activeSelf);
 
@@ -251,7 +251,7 @@ public class LevelJobTests
         Assert.Equal(1f, Time.timeScale);
 
         Job.Drive(1);
-        Assert.True(RCC_Settings.instance.useSteeringWheelForSteering);
+        Assert.False(RCC_Settings.instance.useAccelerometerForSteering || RCC_Settings.instance.useSteeringWheelForSteering);
         World.Run("click Canvas/Gui/Pause");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(World.Find("Canvas/Pause").activeSelf);
@@ -260,7 +260,8 @@ public class LevelJobTests
         Assert.True(RCC_Settings.instance.useAccelerometerForSteering);
         Assert.False(RCC_Settings.instance.useSteeringWheelForSteering);
         World.Run("click Canvas/Pause/Wheel");
-        Assert.False(RCC_Settings.instance.useAccelerometerForSteering || RCC_Settings.instance.useSteeringWheelForSteering);
+        Assert.True(RCC_Settings.instance.useSteeringWheelForSteering);
+        Assert.False(RCC_Settings.instance.useAccelerometerForSteering);
         World.Run("click Canvas/Pause/Resume");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(World.Find("Canvas/Pause").activeSelf);
@@ -270,8 +271,7 @@ public class LevelJobTests
         Assert.True(World.Find("Canvas/Pause").activeSelf);
         Assert.Equal(0f, Time.timeScale);
         World.Run("click Canvas/Pause/Arrows", "click Canvas/Pause/Resume");
-        Assert.True(RCC_Settings.instance.useSteeringWheelForSteering);
-        Assert.False(RCC_Settings.instance.useAccelerometerForSteering);
+        Assert.False(RCC_Settings.instance.useAccelerometerForSteering || RCC_Settings.instance.useSteeringWheelForSteering);
         Job.NoErrors();
     }
 

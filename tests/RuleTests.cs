@@ -58,9 +58,9 @@ public class RuleTests
         {
             Assert.Equal(SideEnum.Front, settings.GetSide(bound));
         }
-        // Below the last entry's speed: the last segment's slope, (100 - 40) / (120 - 60), times speed.
+        // Below the last entry's speed: along the segment (20, 10) to (60, 40).
         Assert.Equal(0f, settings.Damage(0f));
-        Assert.Equal(40f, settings.Damage(40f));
+        Assert.Equal(25f, settings.Damage(40f));
         Assert.Equal(75f, settings.Damage(120f));
         Assert.Equal(75f, settings.Damage(300f));
     }
