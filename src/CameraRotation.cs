@@ -40,10 +40,10 @@ public class CameraRotation : MonoBehaviour {
             transform.rotation = transform.rotation * rightTurn;
             
         } else {
-            var zalupa = Quaternion.Euler(0, -75f, 0);
+            var garageRotation = Quaternion.Euler(0, -75f, 0);
             // Eases about 5 times the frame time toward the heading each frame, so it settles
             // quickly whatever the starting angle.
-            transform.rotation = Quaternion.Slerp(transform.rotation, zalupa, Time.deltaTime * 5f);
+            transform.rotation = Quaternion.Slerp(transform.rotation, garageRotation, Time.deltaTime * 5f);
         }
 
     }

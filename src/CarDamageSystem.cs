@@ -34,13 +34,13 @@ public class CarDamageSystem : MonoBehaviour
       LoadConditionPartCar();
       // Loads again after one second, presumably once other components have set base speeds.
       // Engine scaling runs on both loads.
-      Invoke("LoadInvokekost",1f);
+      Invoke("ReloadConditionPartCar",1f);
       _rccCarControllerV3.CollisionAction += CollisionCar;
        // Any part reaching the minimum condition ends the game.
        BreakagePartAction += CarBreakage;
    }
 
-   private void LoadInvokekost()
+   private void ReloadConditionPartCar()
    {
       LoadConditionPartCar();
 

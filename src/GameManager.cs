@@ -209,11 +209,11 @@ public class GameManager : MonoBehaviour
             l.gameObject.SetActive(false);
         }
         // Holds the car still for its first two seconds so it settles after the spawn drop.
-        StartCoroutine(Awbreke());
+        StartCoroutine(BrakeAfterSpawn());
     }
 
     float t = 0;
-    IEnumerator Awbreke()
+    IEnumerator BrakeAfterSpawn()
     {
         // t is a field reset after the loop, so each run lasts about two seconds of scaled time.
         while (t < 2)

@@ -13,7 +13,7 @@ public class MapsConfig : ScriptableObject
 
 
     [ContextMenu("DLC")]
-    public void Test7()
+    public void SetDlcMaps()
     {
         foreach (var item in MapsList)
         {

@@ -20,14 +20,14 @@ public class NavigationController : Singleton<NavigationController> {
 
 	public List<NavPoint> currentPath = new List<NavPoint>();
 	public List<NavPoint> debugPathPoints = new List<NavPoint>();
-	private bool flag;
+	private bool isFirstRoute;
 
 	private void Awake() {
 		navPoints = GetComponentsInChildren<NavPoint>();
 	}
 
 	private void Start() {
-		flag = true;
+		isFirstRoute = true;
 		pathFounder.RefreshGraph(navPoints);
 	}
 
@@ -35,13 +35,13 @@ public class NavigationController : Singleton<NavigationController> {
 	/// Snaps each given transform to its nearest NavPoint, then routes through them in order.
 	/// </summary>
 	public void StartTrackingFree(List<Transform> pathFreePoints) {
-		List<NavPoint> ddd = new List<NavPoint>();
+		List<NavPoint> nearPoints = new List<NavPoint>();
 		foreach (var pathFreePoint in pathFreePoints)
 		{
-			ddd.Add(GetNearPoint(pathFreePoint));
+			nearPoints.Add(GetNearPoint(pathFreePoint));
 		}
 		
-		StartTracking(ddd);
+		StartTracking(nearPoints);
 	}
 
 	public void StartTracking(List<NavPoint> pathPoints) 
@@ -108,9 +108,9 @@ public class NavigationController : Singleton<NavigationController> {
 			arrow.GetComponent<NavigationArrow>().UpdateTarget(currentPath[0].transform);
 			// The initial heading update is sent only once in this object's lifetime, on the first
 			// route's first point.
-			if (flag)
+			if (isFirstRoute)
 			{
-				flag = false;
+				isFirstRoute = false;
 				GameManager.Instance.UpdateRotation(currentPath[0].transform);
 			}
 		}

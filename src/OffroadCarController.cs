@@ -179,7 +179,7 @@ public class OffroadCarController : MonoBehaviour
     {
         DirtLogics();       
 
-        SmokeWeedEveryday();
+        DirtParticlesLogics();
     }
 
     public void DirtLogics()
@@ -329,7 +329,7 @@ public class OffroadCarController : MonoBehaviour
     /// Mud spray and sound only play in dirt below speed 40. Gas above 0.05 gives denser, finer
     /// spray, and emission stops once speed is under 0.1.
     /// </summary>
-    public void SmokeWeedEveryday()
+    public void DirtParticlesLogics()
     {
         if (inDirt)
         {

@@ -192,7 +192,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("SetRewardMission")]
-    public void Test1()
+    public void SetRewardMission()
     {
         for (int i = 0; i < MissionsConfig.MissionsList.Count; i++)
         {
@@ -223,7 +223,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("SetNameMission")]
-    public void Test2()
+    public void SetNameMission()
     {
 
         for (int i = 0; i < MissionsConfig.MissionsList.Count; i++)
@@ -233,7 +233,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("SetNewCostPart")]
-    public void Test32()
+    public void SetNewCostPart()
     {
         foreach (UpgradesInformation typeUpgradeInfo in SettingUpgrades.SettingUpgrades)
         {
@@ -248,7 +248,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("SetMAXSpeed")]
-    public void Test5()
+    public void SetMaxSpeed()
     {
         foreach (UpgradesInformation typeUpgradeInfo in SettingUpgrades.SettingUpgrades)
         {
@@ -268,7 +268,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("SetDescriptionMission")]
-    public void Test6()
+    public void SetDescriptionMission()
     {
         for (int i = 0; i < MissionsConfig.MissionsList.Count; i++)
         {
@@ -280,7 +280,7 @@ public class PlayerData : MonoBehaviour
     }
 
     [ContextMenu("DLC")]
-    public void Test7()
+    public void SetDlcMaps()
     {
         foreach (var item in MapsConfig.MapsList)
         {
