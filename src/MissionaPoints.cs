@@ -37,10 +37,9 @@ public class MissionaPoints : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             var point = transform.GetChild(i);
-            var key = string.Empty;
             // First digit run only, e.g. "Point12b" gives "12"; a name with no digits gives an
             // empty key.
-            key = Regex.Match(point.name, @"[0-9]+").Value;
+            var key = Regex.Match(point.name, @"[0-9]+").Value;
 
             // Add throws on a repeated key, such as "Point1" beside "Spawn1" or two digitless
             // names.

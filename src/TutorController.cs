@@ -53,7 +53,6 @@ public class TutorController : MonoBehaviour
         {
             RaycastHit hit;
             var ray = new Ray(playerCar.FloorTransform.position, Vector3.down);
-            var distence = Physics.Raycast(ray, out hit);
             // Only layerMaskTerrain hits count; with no hit within 1000 units the car stays 100
             // units up and the camera is not reset.
             if (!Physics.Raycast(ray, out hit, 1000, layerMaskTerrain)) return;

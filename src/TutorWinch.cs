@@ -17,7 +17,6 @@ public class TutorWinch : MonoBehaviour
 
     private void OnDisable()
     {
-        var desipateorObject = GameManager.Instance.PlayerCar.gameObject.GetComponent<TutorialPosition>();
         Destroy(GameManager.Instance.PlayerCar.gameObject.GetComponent<TutorialPosition>());
     }
 

@@ -14,7 +14,6 @@ public class TutorWinchEnd : MonoBehaviour
         {
             if (other.GetComponentInChildren<BoxCollider>().CompareTag("Player"))
             {
-                var desipateorObject = GameManager.Instance.PlayerCar.gameObject.GetComponent<TutorialPosition>();
                 // Removes the pin before the hint so the car can move once play resumes.
                 Destroy(GameManager.Instance.PlayerCar.gameObject.GetComponent<TutorialPosition>());
                 ShowTutor(indexOfTutorial);

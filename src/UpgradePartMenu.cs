@@ -65,7 +65,7 @@ public class UpgradePartMenu : MonoBehaviour
                 currentCarInformation.UpgradeParts.FindIndex(part => part.NameUpgrade == information.NameUpgrade) != -1)
             .ToList();
 
-        foreach (var item in upgradeCarParts)
+        foreach (var informationUpgrade in upgradeCarParts)
         {
             ButtonUpgradePart part = Instantiate(_upgradePartButtonPrefab);
             // SetParent keeps world position by default, which can distort scale under a UI
@@ -74,7 +74,6 @@ public class UpgradePartMenu : MonoBehaviour
             _upgradePartButtons.Add(part);
             part.transform.localScale = Vector3.one;
 
-            var informationUpgrade = item;
             var informationCarUpgradePart =
                 currentCarInformation.UpgradeParts.First(upgradePart => upgradePart.NameUpgrade == informationUpgrade.NameUpgrade);
 

@@ -142,9 +142,7 @@ namespace DLCSystem
 
         public string GetDLCUrl(string bundleName)
         {
-            string platform = string.Empty;
-
-            platform = "Android";
+            string platform = "Android";
 
             if (this.isDebug)
             {
