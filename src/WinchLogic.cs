@@ -176,7 +176,6 @@ public class WinchLogic : MonoBehaviour
             }
 
             Vector3 dir = (_hit.point - _playerWinchPoint.position).normalized;
-            Vector3 v3Force = dir * dragForce;
 
             // Velocity is overwritten with 0.8 units per second toward the anchor every physics
             // step, replacing the vehicle's own motion while reeling.
