@@ -87,7 +87,7 @@ static class CarPrefabs
         parts.AddRange(Wheels.Select(wheel => new CarPart { NamePart = wheel.Part, PartCarSystem = wheels[wheel.Name] }));
         Build.Set(damage, "_carParts", parts);
 
-        // Mud spray; OffPartikleDirt leaves the last child of "DirtParticles" alone.
+        // Mud spray; OffParticleDirt leaves the last child of "DirtParticles" alone.
         var dirt = Build.Go("DirtParticles", root);
         dirt.transform.localPosition = new Vector3(0f, -0.8f * size, -2f * size);
         var sprays = new List<ParticleSystem>();

@@ -347,9 +347,9 @@ static class LevelScene
             gm().Play();
         });
         // Steering choice counts from 1: arrows, accelerometer, steering wheel.
-        Build.Button("Arrows", go, "Arrows", () => gm().SetStereringType(1));
-        Build.Button("Tilt", go, "Tilt", () => gm().SetStereringType(2));
-        Build.Button("Wheel", go, "Wheel", () => gm().SetStereringType(3));
+        Build.Button("Arrows", go, "Arrows", () => gm().SetSteeringType(1));
+        Build.Button("Tilt", go, "Tilt", () => gm().SetSteeringType(2));
+        Build.Button("Wheel", go, "Wheel", () => gm().SetSteeringType(3));
         Build.Button("Menu", go, "Menu", () => gm().Menu());
         return go;
     }

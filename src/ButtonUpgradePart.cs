@@ -62,7 +62,7 @@ public class ButtonUpgradePart : MonoBehaviour
             var currentCarType = PlayerData.CarInformation.CurrentCar.CarType;
             foreach (var upgradePart in PlayerData.CarInformation.CarInformationList
                          .First(carinfo => carinfo.CarType == currentCarType).InformationCarUpgrades
-                         .First(upgades => upgades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts)
+                         .First(upgrades => upgrades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts)
             {
                 if (upgradePart.NameUpgrade == NameUpgrade)
                 {
@@ -90,14 +90,14 @@ public class ButtonUpgradePart : MonoBehaviour
         var currentCarType = PlayerData.CarInformation.CurrentCar.CarType;
         foreach (var upgrade in PlayerData.CarInformation.CarInformationList
                      .First(carinfo => carinfo.CarType == currentCarType).InformationCarUpgrades
-                     .First(upgades => upgades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts)
+                     .First(upgrades => upgrades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts)
         {
             // Only one part per category is current: every other part in the list is cleared.
             upgrade.IsCurrent = (upgrade.NameUpgrade == NameUpgrade);
         }
 
         upgradePartMenu.UpdateInformation();
-        Singleton<MenuSoundManager>.Instance.PlayUpgdare();
+        Singleton<MenuSoundManager>.Instance.PlayUpgrade();
         // The save happens here, so a purchase is written to disk only through the UseUpgrade call
         // that follows it.
         PlayerData.Instance.Save();
@@ -112,13 +112,13 @@ public class ButtonUpgradePart : MonoBehaviour
     }
 
     public void GetValueUpgrade
-    (NameUpgradeEnum nameUpgrade, string name, string disription,
+    (NameUpgradeEnum nameUpgrade, string name, string description,
         bool isBuy, bool isCurrent,
         int cost, Sprite sprite)
     {
         NameUpgrade = nameUpgrade;
         _namePartText.text = name;
-        _discriptionPartText.text = disription;
+        _discriptionPartText.text = description;
         _isBuy = isBuy;
         _isCurrent = isCurrent;
         _cost = cost;
@@ -144,7 +144,7 @@ public class ButtonUpgradePart : MonoBehaviour
         // throws.
         var upgradePart = PlayerData.CarInformation.CarInformationList
             .First(carinfo => carinfo.CarType == currentCarType).InformationCarUpgrades
-            .First(upgades => upgades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts
+            .First(upgrades => upgrades.TypeUpgrade == MenuController.Instance.TypeUpgrade).UpgradeParts
             .Find(part => part.NameUpgrade == NameUpgrade);
 
         _isCurrent = upgradePart.IsCurrent;

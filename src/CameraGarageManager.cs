@@ -14,7 +14,7 @@ public class CameraGarageManager : MonoBehaviour
     }
 
     public GameObject Target;
-    private float _distanceCam1;
+    private float _currentDistanceCam;
     private float _distanceCam;
     private float _rotX;
     private float _rotY;
@@ -176,7 +176,7 @@ public class CameraGarageManager : MonoBehaviour
         }
 
         // Eases the actual distance toward the target, giving a zoom-in from 0 after a reset.
-        _distanceCam1 = Mathf.Lerp(_distanceCam1, _distanceCam, 7f * Time.deltaTime);
+        _currentDistanceCam = Mathf.Lerp(_currentDistanceCam, _distanceCam, 7f * Time.deltaTime);
 
         if (PlayerData.CarInformation.CurrentCar.CarClass != CarClassEnum.Truck &&
             PlayerData.CarInformation.CurrentCar.CarClass != CarClassEnum.Special)
@@ -188,7 +188,7 @@ public class CameraGarageManager : MonoBehaviour
                 Time.deltaTime * speedRotation) : Quaternion.Euler(5f, 0f, 0f);
             // The camera sits 1 unit above the target, at the eased distance or a fixed 6.
             transform.position = _isAutoCamActive ? Target.transform.position + transform.rotation *
-                new Vector3(0f, 1f, -_distanceCam1) :
+                new Vector3(0f, 1f, -_currentDistanceCam) :
                 Target.transform.position + transform.rotation * new Vector3(0f, 1f, -6f);
         }
         else
@@ -197,7 +197,7 @@ public class CameraGarageManager : MonoBehaviour
                 Quaternion.Slerp(transform.rotation, Quaternion.Euler(_rotY, _rotX, 0f),
                 Time.deltaTime * speedRotation) : Quaternion.Euler(10f, 0f, 0f);
             transform.position = _isAutoCamActive ? Target.transform.position + transform.rotation *
-                new Vector3(0f, 1f, -_distanceCam1) :
+                new Vector3(0f, 1f, -_currentDistanceCam) :
                 Target.transform.position + transform.rotation * new Vector3(0f, 1f, -8f);
         }
         // Detaches every frame so the camera never inherits the car's motion.

@@ -26,7 +26,7 @@ public class CarAllInformation : ScriptableObject
 
     public InformationCarDamage FindDamageInformationCar(CarTypeEnum carType)
     {
-        // Throws if carType is absent, so the null check in RepearCar never covers a missing car.
+        // Throws if carType is absent, so the null check in RepairCar never covers a missing car.
         return CarInformationList.Find(car => car.CarType == carType).InformationCarDamages;
     }
 
@@ -36,7 +36,7 @@ public class CarAllInformation : ScriptableObject
             upgrade.TypeUpgrade == typeUpgrade);
     }
 
-    public void RepearCar(CarTypeEnum carType)
+    public void RepairCar(CarTypeEnum carType)
     {
         var damageInformation = FindDamageInformationCar(carType);
         if (damageInformation == null)
@@ -70,17 +70,17 @@ public class CarAllInformation : ScriptableObject
     /// </summary>
     public float FindMaxDamagePart(CarTypeEnum carType)
     {
-        float procent = 100f;
+        float percent = 100f;
         var damageInformation = FindDamageInformationCar(carType);
         foreach (var item in damageInformation.PartInformationCarList)
         {
-            if (item.ConditonalPart<procent)
+            if (item.ConditonalPart<percent)
             {
-                procent = item.ConditonalPart;
+                percent = item.ConditonalPart;
             }
         }
 
-        return 100-procent;
+        return 100-percent;
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using UnityEngine;
 public class CarDamageSystem : MonoBehaviour
 {
     [SerializeField] private List<CarPart> _carParts;
-    private float _minСonditionPart;
+    private float _minConditionPart;
 
     private RCC_CarControllerV3 _rccCarControllerV3;
     Dictionary<SideEnum, PartCarDamageEnum> _relationSideAndPartCar;
@@ -21,7 +21,7 @@ public class CarDamageSystem : MonoBehaviour
    {
       _rccCarControllerV3 = gameObject.GetComponent<RCC_CarControllerV3>();
 
-      _minСonditionPart = PlayerData.SettingDamage.MinimumСonditionPart;
+      _minConditionPart = PlayerData.SettingDamage.MinimumСonditionPart;
       
       _relationSideAndPartCar = new Dictionary<SideEnum, PartCarDamageEnum>()
       {
@@ -57,7 +57,7 @@ public class CarDamageSystem : MonoBehaviour
        foreach (var carPart in _carParts)
        {
           // Throws if the saved damage data lacks this part's name.
-          carPart.SetConditonPartCar(PlayerData.CarInformation.FindDamageInformationCar(carType).PartInformationCarList.Find(parts =>
+          carPart.SetConditionPartCar(PlayerData.CarInformation.FindDamageInformationCar(carType).PartInformationCarList.Find(parts =>
              parts.NamePart == carPart.NamePart).ConditonalPart);
           if (DamagePartAction != null)
           {
@@ -75,9 +75,9 @@ public class CarDamageSystem : MonoBehaviour
       Vector3 point = pointContact - gameObject.transform.position;
       point = new Vector3(point.x, 0, point.z);
       side *= 100;
-      var angel = Vector3.SignedAngle(side, point, Vector3.up);
+      var angle = Vector3.SignedAngle(side, point, Vector3.up);
 
-      ApplyDamage(PlayerData.SettingDamage.GetSide(angel),CalculationDamage());
+      ApplyDamage(PlayerData.SettingDamage.GetSide(angle),CalculationDamage());
    }
 
    private float CalculationDamage()
@@ -94,7 +94,7 @@ public class CarDamageSystem : MonoBehaviour
       {
          if (carPart.NamePart == part)
          {
-            carPart.ChangeConditonPartCar(-countDamage);
+            carPart.ChangeConditionPartCar(-countDamage);
             // Written back at once, so the save a breakage makes holds this hit.
             PlayerData.CarInformation.FindDamageInformationCar(PlayerData.CarInformation.CurrentCar.CarType)
                .PartInformationCarList.Find(info => info.NamePart == part).ConditonalPart = carPart.ConditionPart;
@@ -105,7 +105,7 @@ public class CarDamageSystem : MonoBehaviour
 
             // Condition is not clamped, so it can go below zero. Breakage fires again on every
             // later hit.
-            if (carPart.ConditionPart <= _minСonditionPart)
+            if (carPart.ConditionPart <= _minConditionPart)
             {
                if (BreakagePartAction != null)
                {
@@ -126,11 +126,11 @@ public class CarDamageSystem : MonoBehaviour
    }
 
    [ContextMenu("Repear")]
-   public void RepearAllPart()
+   public void RepairAllPart()
    {
       foreach (var part in _carParts)
       {
-         part.SetConditonPartCar(100);
+         part.SetConditionPartCar(100);
       } 
    }
 }

@@ -21,10 +21,10 @@ public class CarInformation
     /// <summary>
     /// Sets both flags together.
     /// </summary>
-    public void SetInformation(bool isUseCar,bool isBougth)
+    public void SetInformation(bool isUseCar,bool isBought)
     {
         IsUseCar = isUseCar;
-        IsBougth = isBougth;
+        IsBougth = isBought;
     }
 }
 /// <summary>
@@ -37,11 +37,11 @@ public class SaveDefaultInformaitonCar
    public bool IsUseCar;
    public bool IsBougth;
 
-   public SaveDefaultInformaitonCar(CarTypeEnum carType, bool isUseCar, bool isBougth)
+   public SaveDefaultInformaitonCar(CarTypeEnum carType, bool isUseCar, bool isBought)
    {
        CarType = carType;
        IsUseCar = isUseCar;
-       IsBougth = isBougth;
+       IsBougth = isBought;
    }
 }
 [Serializable]

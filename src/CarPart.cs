@@ -17,15 +17,15 @@ public class CarPart
         get { return _conditionPart; }
     }
 
-    public void ChangeConditonPartCar(float count)
+    public void ChangeConditionPartCar(float count)
     {
         _conditionPart += count;
         UpdateCondition();
     }
 
-    public void SetConditonPartCar(float conditon)
+    public void SetConditionPartCar(float condition)
     {
-        _conditionPart = conditon;
+        _conditionPart = condition;
         UpdateCondition();
     }
 

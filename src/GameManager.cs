@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
 
         // The stored value goes through the enum overload, which writes it back to PlayerData and
         // updates RCC_Settings.
-        SetStereringType(PlayerData.SteeringType);
+        SetSteeringType(PlayerData.SteeringType);
     }
 
     private void OnDestroy()
@@ -159,8 +159,8 @@ public class GameManager : MonoBehaviour
             DiffLockOffButton,
             PlayerCar.CarGameObject.GetComponent<RCC_CarControllerV3>().engineTorque);
         PlayerCarControllerV3.StartEngine();
-        ParticleSystem[] particals = PlayerCar.CarGameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem p in particals)
+        ParticleSystem[] particles = PlayerCar.CarGameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem p in particles)
         {
             p.transform.gameObject.SetActive(true);
         }
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
 
         PlayerCarControllerV3.lowBeamHeadLightsOn = false;
         PlayerCarControllerV3.highBeamHeadLightsOn = false;
-        _carController.OffPartikleDirt();
+        _carController.OffParticleDirt();
         LightCastom[] lightCastom = PlayerCar.GetComponentsInChildren<LightCastom>();
         foreach (LightCastom l in lightCastom)
         {
@@ -335,10 +335,10 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Resume game
     /// </summary>
-    public void Play(bool isAutoASave = true)
+    public void Play(bool isAutoSave = true)
     {
         Time.timeScale = 1;
-        if (isAutoASave)
+        if (isAutoSave)
         {
             PlayerData.Instance.Save();
         }
@@ -371,8 +371,8 @@ public class GameManager : MonoBehaviour
                 Loading.Instance.Back.SetActive(true);
             }
             Debug.Log("Name of Scene: " + ScenesName);
-            var bandleName = PlayerData.MapsConfig.MapsList.First(map => map.Location == scenesLocationName).BandleName;
-            DLCManager.Instance.LoadSceneFromDLC(bandleName, ScenesName);
+            var bundleName = PlayerData.MapsConfig.MapsList.First(map => map.Location == scenesLocationName).BandleName;
+            DLCManager.Instance.LoadSceneFromDLC(bundleName, ScenesName);
         }
     }
 
@@ -427,23 +427,23 @@ public class GameManager : MonoBehaviour
         GMHZ_Show.Instance.ShowNow();
     }
 
-    public void ResetCameraWiew()
+    public void ResetCameraView()
     {
         Camera.main.GetComponent<RCCCarCamera>().Init();
     }
 
-    public void SetStereringType(int steeringType)
+    public void SetSteeringType(int steeringType)
     {
         // The int setting counts from 1, so 1 maps to the first enum value; out-of-range values
         // throw in the overload.
-        SetStereringType((SteeringTypeEnum)(steeringType - 1));
+        SetSteeringType((SteeringTypeEnum)(steeringType - 1));
     }
 
     /// <summary>
     /// Select prefered car moving type. Arrows, Accelerometr, Steering wheel etc.
     /// </summary>
     /// <param name="steeringType">Preffered steering wheel type</param>
-    public void SetStereringType(SteeringTypeEnum steeringType)
+    public void SetSteeringType(SteeringTypeEnum steeringType)
     {
         PlayerData.SteeringType = steeringType;
         switch (steeringType)

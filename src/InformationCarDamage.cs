@@ -25,9 +25,9 @@ public class InformationCarParts
     public PartCarDamageEnum NamePart;
     public float ConditonalPart;
 
-    public InformationCarParts(PartCarDamageEnum namePart, float conditonalPart)
+    public InformationCarParts(PartCarDamageEnum namePart, float conditionalPart)
     {
         NamePart = namePart;
-        ConditonalPart = conditonalPart;
+        ConditonalPart = conditionalPart;
     }
 }

@@ -52,8 +52,8 @@ public class Loading : MonoBehaviour
             instance = FindObjectOfType<Loading>();
             if (instance != null) return instance;
             // A created fallback has no Back or Progress assigned.
-            GameObject singletoneObject = new GameObject();
-            instance = singletoneObject.AddComponent<Loading>();
+            GameObject singletonObject = new GameObject();
+            instance = singletonObject.AddComponent<Loading>();
             return instance;
         }
     }

@@ -50,7 +50,7 @@ public class MenuController : MonoBehaviour
         createdCar.GetComponent<RCC_CarControllerV3>().lowBeamHeadLightsOn = true;
         createdCar.GetComponent<RCC_CarControllerV3>().highBeamHeadLightsOn = true;
 
-        createdCar.GetComponent<OffroadCarController>().OffPartikleDirt();
+        createdCar.GetComponent<OffroadCarController>().OffParticleDirt();
     }
 
     public void OpenGarage()
@@ -60,14 +60,14 @@ public class MenuController : MonoBehaviour
 
     private void Start()
     {
-        if (PlayerData.CrosPropmoShowed == true)
+        if (PlayerData.CrossPromoShowed == true)
         {
             return;
         }
 
         // The flag is set before showing, so the banner appears only once for as long as
         // PlayerData keeps it.
-        PlayerData.CrosPropmoShowed = true;
+        PlayerData.CrossPromoShowed = true;
         CrossPromo.Show();
     }
 }

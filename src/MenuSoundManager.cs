@@ -20,7 +20,7 @@ public class MenuSoundManager : Singleton<MenuSoundManager>
         _buySound.Play();
     }
 
-    public void PlayUpgdare()
+    public void PlayUpgrade()
     {
         _upgradeSound.Play();
     }

@@ -22,7 +22,7 @@ public class NextSectionTutorButton : MonoBehaviour
         // PositionStart.
         if (isSpownPosition)
         {
-            TutorController.instance.SetCarToPisiton(GameManager.Instance.PlayerCar);
+            TutorController.instance.SetCarToPosition(GameManager.Instance.PlayerCar);
             
         }
     }

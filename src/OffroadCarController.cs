@@ -39,7 +39,7 @@ public class OffroadCarController : MonoBehaviour
         this.originalPower = originalPower;
 
     }
-   public void OffPartikleDirt()
+   public void OffParticleDirt()
     {
         Transform find = transform.Find("DirtParticles") ;
         if (find != null)
@@ -80,7 +80,7 @@ public class OffroadCarController : MonoBehaviour
         rcc = transform.GetComponent<RCC_CarControllerV3>();
 
         Transform find = transform.Find("DirtParticles");
-        // The loop stops at childCount minus 1, so the last child is not changed; OffPartikleDirt
+        // The loop stops at childCount minus 1, so the last child is not changed; OffParticleDirt
         // uses the same bound.
         for (int i = 0; i < find.childCount - 1; i++)
         {

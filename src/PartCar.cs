@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PartCar : MonoBehaviour
 {
-    protected float _conditon;
+    protected float _condition;
     [SerializeField]
     protected RCC_CarControllerV3 rccCarControllerV3;
     protected OffroadCarController offroadCarController;
@@ -24,7 +24,7 @@ public class PartCar : MonoBehaviour
     /// </summary>
     public virtual void SetCondition(float condition)
     {
-        _conditon = condition;
+        _condition = condition;
     }
 
 

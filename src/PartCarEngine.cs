@@ -16,7 +16,7 @@ public class PartCarEngine : PartCar
     private void EnginePart()
     {
         
-        var q = 0.1f+_conditon / 100;
+        var q = 0.1f+_condition / 100;
         // SetCondition can arrive before Awake has run, so the references are fetched again here.
         if (rccCarControllerV3 == null)
         {
@@ -33,7 +33,7 @@ public class PartCarEngine : PartCar
         offroadCarController.originalMaxSpeed *= q;
             // At 25 or below the engine is effectively dead. Speed is pinned to 0.1 whatever the
             // scaling gave.
-            if (_conditon <= 25)
+            if (_condition <= 25)
             {
                 rccCarControllerV3.maxspeed = 0.1f;
                 rccCarControllerV3.orgMaxSpeed =0.1f;
@@ -41,7 +41,7 @@ public class PartCarEngine : PartCar
             }
             if (explosionsController)
             {
-                explosionsController.SetDisplayExplosions(_conditon);
+                explosionsController.SetDisplayExplosions(_condition);
             }
            
     }

@@ -21,7 +21,7 @@ public class PartCarWheel : PartCar
 
     private void WheelPart()
     {
-      rccWheel.SetConditionPart(_conditon);
+      rccWheel.SetConditionPart(_condition);
     }
 
     /// <summary>

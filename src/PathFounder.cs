@@ -115,7 +115,7 @@ public class PathFounder
             // picked first.
             ClearGraph();
             sourceNode.curDistance = 0;
-            FoundByDejkstra(sourceNode, destinationNode, out foundPath);
+            FoundByDijkstra(sourceNode, destinationNode, out foundPath);
         }
         else
         {
@@ -143,7 +143,7 @@ public class PathFounder
     /// <param name="sourceNode">path start graph node</param>
     /// <param name="destinationNode">path end graph node</param>
     /// <param name="foundPath">out founded path</param>
-    private void FoundByDejkstra(GraphNode sourceNode, GraphNode destinationNode, out List<NavPoint> foundPath)
+    private void FoundByDijkstra(GraphNode sourceNode, GraphNode destinationNode, out List<NavPoint> foundPath)
     {
         // Runs until no unvisited node has a distance below float.MaxValue, so unreachable nodes
         // are never expanded.

@@ -39,7 +39,7 @@ public class PlayerData : MonoBehaviour
     public static LocationEnum LocationNameLoad;
 
     public static SteeringTypeEnum SteeringType;
-    public static bool CrosPropmoShowed;
+    public static bool CrossPromoShowed;
 
     private void Awake()
     {
@@ -98,7 +98,7 @@ public class PlayerData : MonoBehaviour
         }
     }
 
-    private void LoadDefaultUgradeInformation()
+    private void LoadDefaultUpgradeInformation()
     {
     }
 

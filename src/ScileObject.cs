@@ -22,22 +22,22 @@ public class ScileObject : MonoBehaviour
         minRazbros = transform.localScale.x - 0.03f;
         maxRazbros = transform.localScale.x + 0.03f;
         started = true;
-        StartCoroutine(Scile());
+        StartCoroutine(Scale());
     }
 
-    IEnumerator Scile()
+    IEnumerator Scale()
     {
         float timer = 0;
         while (timer < timeSceles)
         {
-            var scile = transform.localScale;
-            scile.x = minRazbros;
-            scile.y = minRazbros;
-            transform.localScale = scile;
+            var scale = transform.localScale;
+            scale.x = minRazbros;
+            scale.y = minRazbros;
+            transform.localScale = scale;
             yield return new WaitForSecondsRealtime(timeFixSceles);
-            scile.x = maxRazbros;
-            scile.y = maxRazbros;
-            transform.localScale = scile;
+            scale.x = maxRazbros;
+            scale.y = maxRazbros;
+            transform.localScale = scale;
             yield return new WaitForSecondsRealtime(timeFixSceles);
             timer += timeFixSceles * 2;
         }
@@ -45,7 +45,7 @@ public class ScileObject : MonoBehaviour
         // The final reset goes to exactly 1 on every axis, not back to the starting scale.
         transform.localScale = Vector3.one;
         yield return new WaitForSeconds(timePauseScale);
-        StartCoroutine(Scile());
+        StartCoroutine(Scale());
     }
 
     private void OnEnable()
@@ -54,7 +54,7 @@ public class ScileObject : MonoBehaviour
         // Reactivated after Start: the pulse starts again.
         if (started)
         {
-            StartCoroutine(Scile());
+            StartCoroutine(Scale());
         }
     }
 }

@@ -18,12 +18,12 @@ public class SettingDamageSystem : ScriptableObject
     /// The last matching range wins. Bounds are exclusive, and the default is Front. For example,
     /// an angle exactly equal to a bound falls back to Front.
     /// </summary>
-    public SideEnum GetSide(float angel)
+    public SideEnum GetSide(float angle)
     {
         SideEnum sideEnum = SideEnum.Front;
         foreach (var side in AngleSides)
         {
-            if (angel>side.AngelMin && angel<side.AngelMax)
+            if (angle>side.AngelMin && angle<side.AngelMax)
             {
                 sideEnum = side.NameSide;
             }

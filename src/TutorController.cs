@@ -40,7 +40,7 @@ public class TutorController : MonoBehaviour
     }
 
     [ContextMenu("NewPosition")]
-    public void SetCarToPisiton(CarView playerCar)
+    public void SetCarToPosition(CarView playerCar)
     {
         // Without a start marker the car is left where it is.
         if (currentSectionTutor.PositionStart == null) return;
@@ -66,7 +66,7 @@ public class TutorController : MonoBehaviour
         {
             playerCar.gameObject.transform.position = currentSectionTutor.PositionStart.transform.position;
         }
-        GameManager.Instance.ResetCameraWiew();
+        GameManager.Instance.ResetCameraView();
         playerCar.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
         playerCar.GetComponent<Rigidbody>().velocity *= 0;
     }

@@ -10,7 +10,7 @@ public class TutorWinch : MonoBehaviour
 
     private void Start()
     {
-        WinchLogic.instance.AttackTreeAction += NextStep;
+        WinchLogic.instance.AttachTreeAction += NextStep;
         // Added each Start; without OnDisable cleanup the car would stay pinned.
         GameManager.Instance.PlayerCar.gameObject.AddComponent<TutorialPosition>();
     }
@@ -24,7 +24,7 @@ public class TutorWinch : MonoBehaviour
     {
         TutorController.instance.ShowStep(indexOfTutorial);
         // Unsubscribes before disabling so the step is shown only once.
-        WinchLogic.instance.AttackTreeAction -= NextStep;
+        WinchLogic.instance.AttachTreeAction -= NextStep;
         gameObject.SetActive(false);
     }
 }

@@ -138,7 +138,7 @@ public class UpgradeController : MonoBehaviour
         }
 
         PlayerData.Instance.Gold -= costRepair;
-        PlayerData.CarInformation.RepearCar(PlayerCarInformation.CarType);
+        PlayerData.CarInformation.RepairCar(PlayerCarInformation.CarType);
         UpdateMoney();
         Repair.gameObject.SetActive(false);
         ViewUpgradesValue();

@@ -42,7 +42,7 @@ public class WinchLogic : MonoBehaviour
     private EventTrigger _eventTrigger;
     private RCC_CarControllerV3 _rcc;
 
-    public Action AttackTreeAction;
+    public Action AttachTreeAction;
 
     public bool Attached
     {
@@ -117,9 +117,9 @@ public class WinchLogic : MonoBehaviour
                     // in a frame overwrite the anchor.
                     AttachWinch();
 
-                    if (AttackTreeAction != null)
+                    if (AttachTreeAction != null)
                     {
-                        AttackTreeAction();
+                        AttachTreeAction();
                     }
 
                 }

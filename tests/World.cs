@@ -36,7 +36,7 @@ public static class World
         Directory.SetCurrentDirectory(Root);
         // The game's statics that only a new process would clear.
         PlayerData.MissionLevel = 0;
-        PlayerData.CrosPropmoShowed = false;
+        PlayerData.CrossPromoShowed = false;
         Log.Clear();
         EngineHost.Log = Log.Add;
         HostGame.Setup(Folder);

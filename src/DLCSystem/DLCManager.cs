@@ -170,7 +170,7 @@ namespace DLCSystem
             return this.LoadScene(dlcName, sceneName, onLoaded, progressAction, false);
         }
 
-        private bool LoadScene(string dlcName, string sceneName, System.Action onLoaded, System.Action<float> progressAction, bool bundlIsLoaded)
+        private bool LoadScene(string dlcName, string sceneName, System.Action onLoaded, System.Action<float> progressAction, bool bundleIsLoaded)
         {
             DLCContent dlc = this.FoundDLC(dlcName);
 
@@ -187,7 +187,7 @@ namespace DLCSystem
             this.progressAction = progressAction;
             this.onLoadedAction = onLoaded;
 
-            this.bundleFileBeenLoaded = bundlIsLoaded;
+            this.bundleFileBeenLoaded = bundleIsLoaded;
 
             if (dlc.IsLoaded)
             {
