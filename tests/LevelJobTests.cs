@@ -24,7 +24,7 @@ public class LevelJobTests
     static string[] Route() => World.Find<NavigationController>("Nav").currentPath.Select(point => point.name).ToArray();
 
     [Fact]
-    public void Job08_LevelStartSpawnsTheUpgradedCarShowsTheDialogAndTheRoute()
+    public void LevelStartSpawnsTheUpgradedCarShowsTheDialogAndTheRoute()
     {
         World.Start();
         Use(TypeUpgradeEnum.Engine, 1);
@@ -56,7 +56,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job09_GasDrivesRoutePointsTrimOrRerouteAndResetReturnsToTheLastPoint()
+    public void GasDrivesRoutePointsTrimOrRerouteAndResetReturnsToTheLastPoint()
     {
         Job.Drive(1);
         World.Run("axis Vertical 1", "frames 50");
@@ -75,7 +75,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job10_MudCutsTorqueSpeedAndGripUntilTirePressureLowGearAndDiffLockHelp()
+    public void MudCutsTorqueSpeedAndGripUntilTirePressureLowGearAndDiffLockHelp()
     {
         Job.Drive(1);
         var car = Job.Car;
@@ -118,7 +118,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job11_HitsDamageTheFacingPartByTheSpeedAndABrokenPartEndsTheRun()
+    public void HitsDamageTheFacingPartByTheSpeedAndABrokenPartEndsTheRun()
     {
         Job.Drive(1);
         var car = Job.Car;
@@ -158,7 +158,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job12_WinchAttachesToATreeReelsTheCarAndReleases()
+    public void WinchAttachesToATreeReelsTheCarAndReleases()
     {
         Job.Drive(1);
         var winch = World.Find<WinchLogic>("WinchLogic");
@@ -190,7 +190,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job13_FinishPaysTheRewardOpensTheNextMissionAndNextLoadsIt()
+    public void FinishPaysTheRewardOpensTheNextMissionAndNextLoadsIt()
     {
         Job.Drive(1);
         World.Run("enter Finish Car1(Clone)", "frames 20");
@@ -215,7 +215,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job14_WaterAndTheTimerLoseWithTheReasonAndRestartReloads()
+    public void WaterAndTheTimerLoseWithTheReasonAndRestartReloads()
     {
         Job.Drive(1);
         World.Run("enter Zones/Water Car1(Clone)", "frames 110");
@@ -242,7 +242,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job15_PauseResumeFocusLossAndSteeringChoice()
+    public void PauseResumeFocusLossAndSteeringChoice()
     {
         World.Start();
         World.Run("click Canvas/InfoButton");
@@ -276,7 +276,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void Job16_SkipPlaysTheRewardedAdThenLoadsAndOpensTheNextMission()
+    public void SkipPlaysTheRewardedAdThenLoadsAndOpensTheNextMission()
     {
         Job.Drive(1);
         World.Run("enter Zones/Water Car1(Clone)", "frames 110");

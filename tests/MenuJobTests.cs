@@ -16,7 +16,7 @@ public class MenuJobTests
     const string Parts = "Canvas/Upgrade/Parts/Scroll/Content/PartButton(Clone)";
 
     [Fact]
-    public void Job01_FirstStartMakesTheDefaultProfileAndSaveIsReadBack()
+    public void FirstStartMakesTheDefaultProfileAndSaveIsReadBack()
     {
         World.Start();
         var cars = PlayerData.CarInformation.CarInformationList;
@@ -37,7 +37,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job02_MissionListShowsStatesAndPlayableMissionOpensTheGarage()
+    public void MissionListShowsStatesAndPlayableMissionOpensTheGarage()
     {
         World.Start();
         Assert.Equal("Qualification Area", Job.Text(Missions + "[0]/Location"));
@@ -69,7 +69,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job03_CarListBuysWithEnoughGoldSelectsAndColoursDamage()
+    public void CarListBuysWithEnoughGoldSelectsAndColoursDamage()
     {
         World.Start();
         World.Run("click \"" + Missions + "[0]/Start\"", "click \"" + Cars + "[1]/Buy\"");
@@ -100,7 +100,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job04_GarageButtonOpensUpgradesWithTheCarAndTheOrbitCamera()
+    public void GarageButtonOpensUpgradesWithTheCarAndTheOrbitCamera()
     {
         World.Start();
         var menuCamera = World.Find("MainCamera").transform;
@@ -132,7 +132,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job05_UpgradesShowSlotsListPartsBuyAndUseThem()
+    public void UpgradesShowSlotsListPartsBuyAndUseThem()
     {
         World.Start();
         World.Run("click \"" + Missions + "[0]/Start\"", "click \"" + Cars + "[0]/Garage\"");
@@ -171,7 +171,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job06_RepairCostsDamageTimesUnitCostAndNeedsTheGold()
+    public void RepairCostsDamageTimesUnitCostAndNeedsTheGold()
     {
         World.Start();
         var parts = PlayerData.CarInformation.FindDamageInformationCar(CarTypeEnum.Car1).PartInformationCarList;
@@ -194,7 +194,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job07_WreckedCarIsRefusedOtherwiseTheMissionMapLoads()
+    public void WreckedCarIsRefusedOtherwiseTheMissionMapLoads()
     {
         World.Start();
         var engine = PlayerData.CarInformation.FindDamageInformationCar(CarTypeEnum.Car1).PartInformationCarList[0];
@@ -211,7 +211,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job19_LanguageButtonsSwitchTheTextsShown()
+    public void LanguageButtonsSwitchTheTextsShown()
     {
         World.Start();
         Assert.Equal("First Steps", Job.Text(Missions + "[0]/Mission"));
@@ -224,7 +224,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job20_StoreButtonsOpenMarketUrls()
+    public void StoreButtonsOpenMarketUrls()
     {
         World.Start();
         World.Run("click Canvas/RateUs", "click Canvas/MoreGames");
@@ -234,7 +234,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job23_DailyRewardShowsOnALaterStartOnANewDay()
+    public void DailyRewardShowsOnALaterStartOnANewDay()
     {
         World.Start();
         Assert.False(World.Find("DailyReward/Panel").activeSelf);
@@ -255,7 +255,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job24_CrossPromoShowsOncePerRun()
+    public void CrossPromoShowsOncePerRun()
     {
         World.Start();
         Assert.True(World.Find("Canvas/CrossPromo/Banner").activeSelf);

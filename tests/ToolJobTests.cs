@@ -11,7 +11,7 @@ public class ToolJobTests
     static bool Active(string path) => World.Find(path).activeSelf;
 
     [Fact]
-    public void Job17_TutorialSectionsStepsTiresAndWinchRunToTheFinish()
+    public void TutorialSectionsStepsTiresAndWinchRunToTheFinish()
     {
         Job.Drive(0);
         Assert.True(Active("Tutor"));
@@ -57,7 +57,7 @@ public class ToolJobTests
     }
 
     [Fact]
-    public void Job18_DlcDownloadsWithProgressThenItsMissionLoadsFromTheBundle()
+    public void DlcDownloadsWithProgressThenItsMissionLoadsFromTheBundle()
     {
         World.Start();
         World.Level(3);
@@ -99,7 +99,7 @@ public class ToolJobTests
     }
 
     [Fact]
-    public void Job21_SmallEffectsPulseJitterHideMarkersShowTheNextTargetAndNamePopups()
+    public void SmallEffectsPulseJitterHideMarkersShowTheNextTargetAndNamePopups()
     {
         World.Start();
         var level = World.Find("Canvas/Missions/Scroll/Content/LevelButton(Clone)[0]").transform;
@@ -130,7 +130,7 @@ public class ToolJobTests
     }
 
     [Fact]
-    public void Job22_ContextMenusDoWhatTheyName()
+    public void ContextMenusDoWhatTheyName()
     {
         World.Start();
         World.Run("context Resources/MapsConfig MapsConfig DLC");
