@@ -138,7 +138,7 @@ public class PathFounder
     }
 
     /// <summary>
-    /// Found a path by Dejkstra algoritm
+    /// Found a path by Dijkstra algorithm
     /// </summary>
     /// <param name="sourceNode">path start graph node</param>
     /// <param name="destinationNode">path end graph node</param>
@@ -184,7 +184,7 @@ public class PathFounder
     }
 
     /// <summary>
-    /// Search by Dejkstra algoritm
+    /// Search by Dijkstra algorithm
     /// </summary>
     /// <returns>Not visited node or null if founded all</returns>
     private GraphNode FoundNextNode()
@@ -205,7 +205,7 @@ public class PathFounder
     }
 
     /// <summary>
-    /// Update node neighbours by Dejkstra algoritm
+    /// Update node neighbours by Dijkstra algorithm
     /// </summary>
     /// <param name="node">visited node</param>
     private void UpdateNode(GraphNode node)
